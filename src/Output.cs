@@ -129,7 +129,7 @@ namespace CwlCounter
             continue;
           }
 
-          PrintCommonStats(fs, parameters);
+          PrintCommonStats(fs, parameters, parameters.TopWordCountInDetails, parameters.TopCharacterCountInDetails);
         }
       }
       else
@@ -154,7 +154,7 @@ namespace CwlCounter
         if (parameters.FileOrPathType == Parameters.FilepathType.Path)
           Console.WriteLine("Summary (all files):");
 
-        PrintCommonStats(filestatsTotals, parameters);
+        PrintCommonStats(filestatsTotals, parameters, parameters.TopWordCountInSummary, parameters.TopCharacterCountInSummary);
       }
 
       // Any failure while writing, including an existing file without /so, is reported as a single
@@ -186,7 +186,7 @@ namespace CwlCounter
     /// Percentages divide by the base counts; with zero lines, words or characters the float
     /// division gives NaN and that text is printed instead of a number.
     /// </summary>
-    private static void PrintCommonStats(Filestats stats, Parameters parameters)
+    private static void PrintCommonStats(Filestats stats, Parameters parameters, int topWordCount, int topCharacterCount)
     {
       Console.ForegroundColor = ConsoleColor.Gray;
 
@@ -210,11 +210,11 @@ namespace CwlCounter
         + (parameters.HidePercentages ? "" : GetSpacefiller(7, stats.DistinctCharCount + "") + (100.0f * ((float)stats.DistinctCharCount / stats.CharCount)).ToString("0.0") + "%"));
 
       // The header shows the requested count even when fewer distinct items exist.
-      if (parameters.TopWordCountInSummary > 0)
+      if (topWordCount > 0)
       {
-        Console.WriteLine("\nTop " + parameters.TopWordCountInSummary + " words:");
+        Console.WriteLine("\nTop " + topWordCount + " words:");
 
-        foreach (KeyValuePair<string, int> kvp in stats.GetTopWords(parameters.TopWordCountInSummary))
+        foreach (KeyValuePair<string, int> kvp in stats.GetTopWords(topWordCount))
         {
           Console.WriteLine(kvp.Value
             + GetSpacefiller(5, kvp.Value.ToString())
@@ -224,11 +224,11 @@ namespace CwlCounter
         }
       }
 
-      if (parameters.TopCharacterCountInSummary > 0)
+      if (topCharacterCount > 0)
       {
-        Console.WriteLine("\nTop " + parameters.TopCharacterCountInSummary + " characters:");
+        Console.WriteLine("\nTop " + topCharacterCount + " characters:");
 
-        foreach (KeyValuePair<string, int> kvp in stats.GetTopChars(parameters.TopCharacterCountInSummary))
+        foreach (KeyValuePair<string, int> kvp in stats.GetTopChars(topCharacterCount))
         {
           Console.WriteLine(kvp.Value
             + GetSpacefiller(5, kvp.Value.ToString())
