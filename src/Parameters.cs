@@ -11,6 +11,7 @@ namespace CwlCounter
       TopWordCountInSummary = 5;
       TopCharacterCountInDetails = 5;
       TopWordCountInDetails = 5;
+      WordFileSeparatorString = "\n";
     }
 
     public bool WaitForKey { get; set; }
