@@ -225,7 +225,7 @@ namespace CwlCounter
                 try
                 {
                     var topnumber = Int32.Parse(top);
-                    if (topnumber > 30000)
+                    if (topnumber < 0 || topnumber > 30000)
                     {
                         // This throw is caught just below and reported as the same error as a
                         // non-numeric or overflowing value.
@@ -241,8 +241,6 @@ namespace CwlCounter
             }
             else
             {
-                // A negative value such as "/topc:-5" parses and is returned, and callers then
-                // treat it the same as an absent option.
                 return -1;
             }
         }

@@ -33,14 +33,14 @@ namespace CwlCounter.Tests
     [Fact]
     public void NumberOptionsMatchWholePrefixAndStopAt30000()
     {
-      var p = ParameterParser.EvalParams(new[] { "/topcd:7", "/topc:9", "/topw:30000", "/topwd:-1", file });
+      var p = ParameterParser.EvalParams(new[] { "/topcd:7", "/topc:9", "/topw:30000", file });
       Assert.Equal(7, p.TopCharacterCountInDetails);
       Assert.Equal(9, p.TopCharacterCountInSummary);
       Assert.Equal(30000, p.TopWordCountInSummary);
-      Assert.Equal(5, p.TopWordCountInDetails);
 
       var e = Assert.Throws<InvalidParamsException>(() => ParameterParser.EvalParams(new[] { "/topw:30001", file }));
       Assert.Equal("Please specify a correct number for parameter /topw.", e.Message);
+      Assert.Throws<InvalidParamsException>(() => ParameterParser.EvalParams(new[] { "/topwd:-1", file }));
     }
 
     [Fact]
