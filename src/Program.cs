@@ -148,8 +148,6 @@ namespace CwlCounter
 
       List<string> returnlist = new List<string>();
 
-      // A file matching several listed extensions is added once per extension and then counted
-      // more than once.
       foreach (string ext in extensions)
       {
         string[] filenames = Directory.GetFiles(
@@ -161,7 +159,8 @@ namespace CwlCounter
           returnlist.Add(filename);
       }
 
-      return returnlist;
+      // A file matching several listed extensions is listed once.
+      return new List<string>(returnlist.Distinct());
     }
   }
 }
