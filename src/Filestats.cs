@@ -103,14 +103,14 @@ namespace CwlCounter
     }
 
 
-    private string WhitespaceToName(string chararcter)
+    private string WhitespaceToName(string character)
     {
-      if (chararcter.Length != 1)
+      if (character.Length != 1)
         throw new InvalidOperationException(
           "WhitespaceToName(): " + 
           "Parameter \"character\" must contain exactly one character.");
 
-      switch (chararcter)
+      switch (character)
       {
         case "\n":
           return "[newline]";
@@ -119,7 +119,7 @@ namespace CwlCounter
         case " ":
           return "[space]";
         default:
-          return chararcter;
+          return character;
       }
     }
 

@@ -242,12 +242,12 @@ namespace CwlCounter
 
 
     /// <summary>
-    /// Returns the spaces needed to pad left_string out to total_colums. Example: 7 columns and
+    /// Returns the spaces needed to pad left_string out to total_columns. Example: 7 columns and
     /// "123" give 4 spaces; "12345678" gives 1.
     /// </summary>
-    private static string GetSpacefiller(int total_colums, string left_string)
+    private static string GetSpacefiller(int total_columns, string left_string)
     {
-      int count = total_colums - left_string.Length;
+      int count = total_columns - left_string.Length;
 
       //If exceeded, put at least one space as divider.
       return new string(' ', (count <= 0) ? 1 : count);

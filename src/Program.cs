@@ -81,14 +81,14 @@ namespace CwlCounter
         //Print progress
         if (!parameters.HideProgressBar && parameters.FileOrPathType == Parameters.FilepathType.Path)
         {
-          int lasPerc = perc;
+          int lastPerc = perc;
           // Scales files processed so far to a 35-character bar. Example: 10 files, 4th file gives
           // floor(35*3/10)=10.
           perc = (int)Math.Floor(35.0f * idx++ / filenameList.Count);
-          if (perc >= 1 && lasPerc != perc)
+          if (perc >= 1 && lastPerc != perc)
           {
             // Backspaces over the previous bar before redrawing it longer.
-            Console.Write(new string('\b', lasPerc));
+            Console.Write(new string('\b', lastPerc));
             Console.Write(new string('#', perc));
           }
         }
