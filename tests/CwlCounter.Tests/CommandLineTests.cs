@@ -7,13 +7,13 @@ using Xunit;
 namespace CwlCounter.Tests
 {
   /// <summary>
-  /// Each job as a user runs it: the built CwlCounter.exe under mono, on files in a temp folder.
+  /// Runs the built CwlCounter.exe under mono as a user would, on files in a temp folder.
   /// </summary>
-  public class JobTests : IDisposable
+  public class CommandLineTests : IDisposable
   {
     readonly string dir = Path.Combine(Path.GetTempPath(), "cwl-" + Guid.NewGuid().ToString("N"));
 
-    public JobTests()
+    public CommandLineTests()
     {
       Directory.CreateDirectory(dir);
     }

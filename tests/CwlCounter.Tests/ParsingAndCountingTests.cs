@@ -6,7 +6,7 @@ using Xunit;
 
 namespace CwlCounter.Tests
 {
-  public class RuleTests : IDisposable
+  public class ParsingAndCountingTests : IDisposable
   {
     readonly string file = Path.GetTempFileName();
 
